@@ -151,6 +151,7 @@ public class GemStackBase : Singleton<GemStackBase>
 		SimonSaysPresentObject.Hide();
 		
 		_score = 0;
+		GameLevel.LastScore = _score;
 		if (Singleton<GameManager>.Get.GameMode == GameManager.GameModeType.Hardcore)
 		{
 			// Hardcore leaves no spare lives. A miss with _lives at 0 ends the game.
@@ -551,7 +552,7 @@ public class GemStackBase : Singleton<GemStackBase>
 
 		g.ParticleContainer = ParticleContainer;
 
-		g.PerformSet(isOld: true);
+		g.PerformSet(forceEnd: true);
 
 	}
 
@@ -695,7 +696,7 @@ public class GemStackBase : Singleton<GemStackBase>
 					Singleton<UIManager>.Get.UIObj.TextInstructions.text = "Match Gem"; 
 				}
 				AudioController.Play("CorrectColor");
-				_currentGem.PerformSet(isOld: false);
+				_currentGem.PerformSet(forceEnd: false);
 				
 				if (_gemsStacked > 0)
 				{

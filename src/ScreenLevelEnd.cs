@@ -116,7 +116,7 @@ public class ScreenLevelEnd : ScreenBase
 			{
 				// The stored high score never drops below the player's leaderboard score, e.g.
 				// local 40 and leaderboard 55 saves 55.
-				Singleton<GameManager>.Get.ActiveLevel.HighScore = Mathf.Max(Singleton<GameManager>.Get.ActiveLevel.HighScore, score.Score);
+				Singleton<GameManager>.Get.ActiveLevel.HighScore = Mathf.Max(Singleton<GameManager>.Get.ActiveLevel.HighScore, (int)score.Score);
 				TextLeaderboardRank.text = Singleton<LeaderboardManager>.Get.LeaderboardScorePlayer.Rank.ToString(CultureInfo.InvariantCulture);
 			}
 			// Rank is only shown when a player leaderboard entry exists.

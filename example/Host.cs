@@ -62,7 +62,7 @@ public static class Host
 				Frames((int)Math.Round(float.Parse(argument, CultureInfo.InvariantCulture) / Step));
 				break;
 			default:
-				return "commands: tap, click NAME, back, wait SECONDS";
+				return "commands: tap, click NAME, back, wait SECONDS\n";
 		}
 		return Screen();
 	}

@@ -186,7 +186,9 @@ public class JobTests
 		Assert.Contains("[sound] ButtonClickDenied\n[analytics] Clicked:GameEnd:InGameMenuDenied", Play.Log);
 		Play.Run("wait 1");
 		Assert.Contains("== screen: InGameMenu ==", Play.Run("click InGameMenu", "wait 1"));
+		Assert.Null(Play.Text("TextInstructions"));
 		Assert.Contains("== screen: Game ==", Play.Run("click Resume", "wait 1"));
+		Assert.Equal("Choose Gem", Play.Text("TextInstructions"));
 		Play.Set();
 		Play.Run("wait 2", "click InGameMenu", "wait 1", "click Rate");
 		Assert.Contains("[analytics] Clicked:InGameMenu:RateApp", Play.Log);
@@ -204,12 +206,7 @@ public class JobTests
 	{
 		Play.Start();
 		Play.NewGame("Normal");
-		Play.Set();
-		string chosen = Play.Current();
-		for(int i = 0; i < 6; i++)
-		{
-			Play.Set(chosen);
-		}
+		string chosen = Play.Stack(7);
 		Play.Lose(chosen);
 		Assert.Equal("WATCH A VIDEO FOR 3 MORE LIVES?", Play.Text("Prompt"));
 		Play.Run("click Respawn", "wait 1");
@@ -226,9 +223,7 @@ public class JobTests
 	{
 		Play.Start();
 		Play.NewGame("Normal");
-		Play.Set();
-		string chosen = Play.Current();
-		Play.Set(chosen);
+		string chosen = Play.Stack(2);
 		Play.Lose(chosen);
 		string score = Play.Text("TextScore");
 		Assert.True(int.Parse(score) > 0);
@@ -269,16 +264,11 @@ public class JobTests
 	{
 		Play.Start();
 		Play.NewGame("Normal");
-		Play.Set();
-		string chosen = Play.Current();
-		for(int i = 0; i < 15; i++)
-		{
-			Play.Set(chosen);
-		}
+		string chosen = Play.Stack(16);
 		Assert.Equal("1200", Play.Text("TextScore"));
 		Singleton<AchievementManager>.Get.ShowAchievements("Test");
 		Assert.Contains("[analytics] Clicked:Test:ShowAchievements\n[google play] achievements unlocked: id-stack5, id-stack10, id-points1k, id-stack15", Play.Log);
-		Assert.Equal(1, Play.Count("achievement unlocked: id-points1k"));
+		Assert.DoesNotContain("already unlocked", Play.Log);
 	}
 
 	[Fact]

@@ -87,6 +87,20 @@ public static class Play
 	}
 
 	/// <summary>
+	/// Sets the gems of a new game, the first of any colour and the rest of its colour, which is returned.
+	/// </summary>
+	public static string Stack(int gems)
+	{
+		Set();
+		string chosen = Current();
+		for(int i = 1; i < gems; i++)
+		{
+			Set(chosen);
+		}
+		return chosen;
+	}
+
+	/// <summary>
 	/// Taps when the current gem shows another colour until the tap misses.
 	/// </summary>
 	public static void Miss(string colour)

@@ -106,12 +106,7 @@ public class RuleTests
 		Play.Start();
 		GooglePlayManager.instance.submitScoreById("board-normal", 5000);
 		Play.NewGame("Normal");
-		Play.Set();
-		string chosen = Play.Current();
-		for(int i = 0; i < 6; i++)
-		{
-			Play.Set(chosen);
-		}
+		string chosen = Play.Stack(7);
 		Play.Lose(chosen);
 		int score = int.Parse(Play.Text("TextScore"));
 		Assert.Equal("^Cffbf40ff" + (5000 - score) + "^Cffaa00ff POINTS NEEDED TO BEAT YOUR HIGH SCORE!", Play.Text("Prompt"));
@@ -135,11 +130,7 @@ public class RuleTests
 
 		Play.Start();
 		Play.NewGame("Normal");
-		Play.Set();
-		for(int i = 0; i < 6; i++)
-		{
-			Play.Set(chosen = Play.Current());
-		}
+		chosen = Play.Stack(7);
 		Play.Lose(chosen);
 		AdColony.SkipNextAd = true;
 		Play.Run("click Respawn", "wait 1");
@@ -171,12 +162,7 @@ public class RuleTests
 	{
 		Play.Start();
 		Play.NewGame("Normal");
-		Play.Set();
-		string chosen = Play.Current();
-		for(int i = 0; i < 3; i++)
-		{
-			Play.Set(chosen);
-		}
+		string chosen = Play.Stack(4);
 		Play.Lose(chosen);
 		string best = Play.Text("TextHighScore");
 		Assert.True(int.Parse(best) > 0);
@@ -264,10 +250,7 @@ public class RuleTests
 		titleObject.SetActive(true);
 		Play.Run("wait 6");
 		Assert.Equal(0, title.TitleObj.color.a);
-		Play.Set();
-		string chosen = Play.Current();
-		Play.Set(chosen);
-		Play.Set(chosen);
+		Play.Stack(3);
 		float[] expected = { 0, 0.5f, 0.75f, 0.75f, 0.5f, 0.25f, 0.25f };
 		float[] at = { 4.9f, 5.5f, 6, 13.9f, 14.5f, 15.2f, 20 };
 		float elapsed = 0;
@@ -306,5 +289,21 @@ public class RuleTests
 		Assert.False(popupObject.activeSelf);
 		Assert.Equal(0.9f, popupObject.transform.localScale.x, 3);
 		Assert.Equal(0, popup.FadeControlTexts[0].color.a, 3);
+	}
+
+	[Fact]
+	public void Achievements_unlock_once_only_while_signed_in_and_an_unknown_ref_is_logged()
+	{
+		GooglePlayConnection.CancelNextSignIn = true;
+		Play.Start();
+		AchievementManager achievements = Singleton<AchievementManager>.Get;
+		achievements.SubmitAchievementUnlock("achievement_stack5");
+		Assert.DoesNotContain("achievement unlocked", Play.Log);
+
+		Singleton<GameManager>.Get.GameServicesActive = true;
+		achievements.SubmitAchievementUnlock("achievement_stack5");
+		achievements.SubmitAchievementUnlock("achievement_stack5");
+		achievements.SubmitAchievementUnlock("achievement_unknown");
+		Assert.Contains("[google play] signed in\n[google play] achievement unlocked: id-stack5\n[error] Unable to find achievement with ref: achievement_unknown", Play.Log);
 	}
 }

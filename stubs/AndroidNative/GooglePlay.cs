@@ -170,7 +170,11 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 	/// </summary>
 	public void unlockAchievementById(string achievementId)
 	{
-		if(!_achievements.Contains(achievementId))
+		if(_achievements.Contains(achievementId))
+		{
+			Debug.Log("[google play] achievement already unlocked: " + achievementId);
+		}
+		else
 		{
 			_achievements.Add(achievementId);
 			Debug.Log("[google play] achievement unlocked: " + achievementId);

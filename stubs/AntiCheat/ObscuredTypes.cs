@@ -5,7 +5,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
 	[Serializable]
-	public struct ObscuredInt : IEquatable<ObscuredInt>
+	public struct ObscuredInt
 	{
 		internal static int _cryptoKey;
 
@@ -36,21 +36,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return value._value - 1;
 		}
 
-		public bool Equals(ObscuredInt other)
-		{
-			return _value == other._value;
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is ObscuredInt && Equals((ObscuredInt)other);
-		}
-
-		public override int GetHashCode()
-		{
-			return _value.GetHashCode();
-		}
-
 		public override string ToString()
 		{
 			return _value.ToString();
@@ -78,11 +63,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			return value._value;
 		}
-
-		public override string ToString()
-		{
-			return _value.ToString();
-		}
 	}
 
 	[Serializable]
@@ -105,11 +85,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator bool(ObscuredBool value)
 		{
 			return value._value;
-		}
-
-		public override string ToString()
-		{
-			return _value.ToString();
 		}
 	}
 

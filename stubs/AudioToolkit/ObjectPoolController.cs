@@ -22,7 +22,6 @@ public static class ObjectPoolController
 	public static GameObject Instantiate(GameObject prefab, Vector3 position, Quaternion rotation)
 	{
 		List<GameObject> pool = Pool(prefab);
-		pool.RemoveAll(go => go == null);
 		if(pool.Count == 0)
 		{
 			GameObject created = Object.Instantiate(prefab, position, rotation);

@@ -52,11 +52,6 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
-		public override string ToString()
-		{
-			return name;
-		}
-
 		/// <summary>
 		/// The first component of the type on an object active in the hierarchy, in the order they were added.
 		/// </summary>
@@ -109,10 +104,6 @@ namespace UnityEngine
 		internal bool _activeSelf = true;
 		internal bool _persistent;
 		readonly Transform _transform;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name)
 		{

@@ -71,11 +71,6 @@ namespace UnityEngine
 			}
 			return result;
 		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:0.00}, {1:0.00}, {2:0.00})", x, y, z);
-		}
 	}
 
 	public struct Quaternion
@@ -161,11 +156,6 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp(t, 0, 1);
 			return new Color(from.r + (to.r - from.r) * t, from.g + (to.g - from.g) * t, from.b + (to.b - from.b) * t, from.a + (to.a - from.a) * t);
-		}
-
-		public override string ToString()
-		{
-			return string.Format("RGBA({0:0.000}, {1:0.000}, {2:0.000}, {3:0.000})", r, g, b, a);
 		}
 	}
 

@@ -18,7 +18,7 @@ public class AchievementManager : Singleton<AchievementManager>
 	/// <summary>
 	/// Ids that Google Play reported unlocked, so they are not sent again.
 	/// </summary>
-	private List<string> _unlockedIds = new List<string>();
+	private HashSet<string> _unlockedIds = new HashSet<string>();
 
 	AchievementConfig[] GetActiveConfig()
 	{
@@ -88,7 +88,7 @@ public class AchievementManager : Singleton<AchievementManager>
 	void OnAchievementUpdated(CEvent e)
 	{
 		GooglePlayResult result = e.data as GooglePlayResult;
-		if(result != null && result.isSuccess && !_unlockedIds.Contains(result.message))
+		if(result != null && result.isSuccess)
 		{
 			_unlockedIds.Add(result.message);
 		}

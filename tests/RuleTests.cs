@@ -65,6 +65,7 @@ public class RuleTests
 		Assert.Equal(1, Play.Count("[sound] GemExplode"));
 		Assert.Equal(0, Play.Count("[sound] GemSetExplode"));
 		Assert.Null(Play.Text("TextStatus"));
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType(typeof(tk2dSprite)), sprite => sprite.name.StartsWith("Crack"));
 
 		for(int i = 0; i < 6; i++)
 		{

@@ -1,5 +1,6 @@
 // Stand-in for the Audio Toolkit's ObjectPoolController: clones of a prefab are kept when destroyed and
-// handed out again.
+// handed out again. As with the toolkit's default, a reused instance is sent Awake and a returned one
+// OnDestroy, on every script of the object and its children, inactive ones included.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,7 +18,7 @@ public static class ObjectPoolController
 	}
 
 	/// <summary>
-	/// An inactive pooled instance of the prefab, or else a new clone, placed and activated.
+	/// An inactive pooled instance of the prefab, placed, activated and sent Awake, or else a new clone.
 	/// </summary>
 	public static GameObject Instantiate(GameObject prefab, Vector3 position, Quaternion rotation)
 	{
@@ -33,19 +34,29 @@ public static class ObjectPoolController
 		reused.transform.position = position;
 		reused.transform.rotation = rotation;
 		reused.SetActive(true);
+		Broadcast(reused, "Awake");
 		return reused;
 	}
 
 	/// <summary>
-	/// Deactivates the instance back into its prefab's pool.
+	/// Sends OnDestroy, then deactivates the instance back into its prefab's pool.
 	/// </summary>
 	public static void Destroy(GameObject instance)
 	{
+		Broadcast(instance, "OnDestroy");
 		instance.SetActive(false);
 		GameObject prefab;
 		if(_prefabOf.TryGetValue(instance, out prefab) && !Pool(prefab).Contains(instance))
 		{
 			Pool(prefab).Add(instance);
+		}
+	}
+
+	static void Broadcast(GameObject instance, string message)
+	{
+		foreach(MonoBehaviour script in instance.transform.GetComponentsInChildren<MonoBehaviour>(true))
+		{
+			Runtime.Send(script, message);
 		}
 	}
 

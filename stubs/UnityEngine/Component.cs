@@ -44,18 +44,19 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The components of the type on this object and on its descendants that are active in the hierarchy.
+		/// The components of the type on this object and on its descendants that are active in the hierarchy, or
+		/// on all of them with includeInactive.
 		/// </summary>
-		public T[] GetComponentsInChildren<T>() where T : Component
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
 		{
 			List<T> found = new List<T>();
-			Collect(transform, found);
+			Collect(transform, found, includeInactive);
 			return found.ToArray();
 		}
 
-		static void Collect<T>(Transform t, List<T> found) where T : Component
+		static void Collect<T>(Transform t, List<T> found, bool includeInactive) where T : Component
 		{
-			if(!t.gameObject.activeInHierarchy)
+			if(!includeInactive && !t.gameObject.activeInHierarchy)
 			{
 				return;
 			}
@@ -68,7 +69,7 @@ namespace UnityEngine
 			}
 			foreach(Transform child in t._children)
 			{
-				Collect(child, found);
+				Collect(child, found, includeInactive);
 			}
 		}
 	}

@@ -68,8 +68,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// The screens in view, every active text that is not fully transparent, and the gems in play from the
-	/// bottom up, the current one in brackets.
+	/// The screens in view, every active text that is not fully transparent, the colour of the presented Simon
+	/// Says gem while it shows, and the gems in play from the bottom up, the current one in brackets.
 	/// </summary>
 	public static string Screen()
 	{
@@ -89,6 +89,10 @@ public static class Host
 			{
 				print.AppendLine(text.name + ": " + text.text);
 			}
+		}
+		if(Scenes.Logic.SimonSaySprite.gameObject.activeInHierarchy)
+		{
+			print.AppendLine("presented: " + Scenes.Logic.SimonSaySprite.spriteName.Replace("Large", ""));
 		}
 		List<GemSlot> gems = new List<GemSlot>();
 		foreach(GemSlot gem in UnityEngine.Object.FindObjectsOfType(typeof(GemSlot)))

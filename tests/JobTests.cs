@@ -168,7 +168,7 @@ public class JobTests
 		Play.NewGame("SimonSays");
 		Assert.Equal("Match this Gem", Play.Text("TextInstructions"));
 		Assert.Contains("[sound] MatchThis", Play.Log);
-		string presented = Scenes.Logic.SimonSaySprite.spriteName.Replace("Large", "");
+		string presented = Play.Text("presented");
 		Play.Run("wait 2");
 		Assert.True(Scenes.Logic.SimonSaysPresentObject.IsInactive());
 		Play.Miss(presented);

@@ -87,7 +87,7 @@ public class RuleTests
 			Play.Start();
 			Play.NewGame(mode);
 			Play.Run("wait 2");
-			string colour = mode == "SimonSays" ? Scenes.Logic.SimonSaySprite.spriteName.Replace("Large", "") : null;
+			string colour = mode == "SimonSays" ? Play.Text("presented") : null;
 			Play.Set(colour);
 			colour = Play.Current();
 			int misses = 0;
@@ -190,14 +190,14 @@ public class RuleTests
 		Play.Start();
 		Play.NewGame("SimonSays");
 		Play.Run("wait 2");
-		string colour = Scenes.Logic.SimonSaySprite.spriteName.Replace("Large", "");
+		string colour = Play.Text("presented");
 		List<int> gemsBetweenPicks = new List<int> { 0 };
 		while(gemsBetweenPicks.Count < 3)
 		{
 			Play.Set(colour);
 			gemsBetweenPicks[gemsBetweenPicks.Count - 1]++;
 			Play.Run("wait 1");
-			string presented = Scenes.Logic.SimonSaySprite.spriteName.Replace("Large", "");
+			string presented = Play.Text("presented");
 			if(presented != colour)
 			{
 				gemsBetweenPicks.Add(0);

@@ -249,6 +249,7 @@ public class ScreenGame : ScreenLevelBase
 		Singleton<GameManager>.Get.BeginOrResumeRecordingSession();
 		Singleton<GameManager>.Get.GameAnalyticsDesignEvent("Ad:RespawnMenu:AdStopped");
 		
+		Singleton<ScreenManager>.Get.RemoveScreenFromStack(this);
 		Singleton<ScreenManager>.Get.GoForwardToScreen(ScreenEndOfGame);
 	}
 	

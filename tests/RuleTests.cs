@@ -137,6 +137,7 @@ public class RuleTests
 		Play.Run("click Respawn", "wait 1");
 		Assert.Contains("[analytics] Ad:RespawnMenu:AdStopped", Play.Log);
 		Assert.Contains("== screen: LevelEnd ==", Host.Screen());
+		Assert.Contains("== screen: PlayTypeMenu ==", Play.Run("back", "wait 1"));
 	}
 
 	[Fact]

@@ -128,6 +128,7 @@ public class GemStackBase : Singleton<GemStackBase>
 	{
 		_currentGem = null;
 		_gemsStacked = 0;
+		_gemsStackFlawlessRun = 0;
 		_screenGemsStacked = 0;
 		_lastGemsStacked = 0;
 		_gemChangesThisGem = 0;
@@ -149,6 +150,7 @@ public class GemStackBase : Singleton<GemStackBase>
 		_gemChangeTutorialCount = 0;
 		_tutorialActive = true;
 		SimonSaysPresentObject.Hide();
+		_countTillSimonChanges = 5;
 		
 		_score = 0;
 		GameLevel.LastScore = _score;

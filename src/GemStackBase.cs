@@ -414,8 +414,7 @@ public class GemStackBase : Singleton<GemStackBase>
 						{
 							GoKitLite.instance.localPositionTo(g.transform, GemPushStackUpTime, new Vector3(0f, _gemHeight, 0f), delay: 0f, easeFunc: GoKitLiteEasing.Sinusoidal.EaseOut, useLocalCoordinates: true);	
 						}
-						Transform[] containers = ParticleContainer.GetComponentsInChildren<Transform>();
-						foreach (var g in containers)
+						foreach (Transform g in ParticleContainer)
 						{
 							GoKitLite.instance.localPositionTo(g.transform, GemPushStackUpTime, new Vector3(0f, _gemHeight, 0f), delay: 0f, easeFunc: GoKitLiteEasing.Sinusoidal.EaseOut, useLocalCoordinates: true);	
 						}

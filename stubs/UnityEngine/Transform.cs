@@ -1,10 +1,12 @@
 // Stand-in for the Unity engine's Transform: local values, world values composed through the
-// parents, and re-parenting that keeps the world position and rotation.
+// parents, re-parenting that keeps the world position and rotation, and foreach over the direct
+// children.
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component
+	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> _children = new List<Transform>();
 		Transform _parent;
@@ -68,6 +70,14 @@ namespace UnityEngine
 		{
 			get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
 			set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
+		}
+
+		/// <summary>
+		/// The direct children, in the order they were parented.
+		/// </summary>
+		public IEnumerator GetEnumerator()
+		{
+			return _children.GetEnumerator();
 		}
 
 		/// <summary>

@@ -118,6 +118,7 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 	public void RetrievePlayerScore(string leaderboardRef)
 	{
 		_lastLeaderboardRef = leaderboardRef;
+		LeaderboardScorePlayer = null;
 
 		if(!Singleton<GameManager>.Get.GameServicesActive)
 			return;
@@ -125,8 +126,6 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 		LeaderboardConfig config = GetLeaderboardWithRef(leaderboardRef);
 		if(config == null)
 			return;
-
-		LeaderboardScorePlayer = null;
 
 		if(GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED)
 		{

@@ -107,8 +107,12 @@ public class ScreenLevelEnd : ScreenBase
 		// fix missing active level
 		if(Singleton<GameManager>.Get.ActiveLevel != null)
 		{
-			// Get high score, comparing to last score
-			Singleton<GameManager>.Get.ActiveLevel.HighScore = Mathf.Max(Singleton<GameManager>.Get.ActiveLevel.HighScore, Singleton<GameManager>.Get.ActiveLevel.LastScore);
+			// Get high score, comparing to last score. A run with cheats keeps the old one, as its
+			// score is kept off the leaderboard.
+			if(!Singleton<GameManager>.Get.GetWereCheatsDetected())
+			{
+				Singleton<GameManager>.Get.ActiveLevel.HighScore = Mathf.Max(Singleton<GameManager>.Get.ActiveLevel.HighScore, Singleton<GameManager>.Get.ActiveLevel.LastScore);
+			}
 
 			// Get leaderboard score. Comparing high score to keep odd cases from breaking.
 			LeaderboardManager.LeaderboardScore score = Singleton<LeaderboardManager>.Get.LeaderboardScorePlayer;

@@ -520,7 +520,7 @@ public class GemStackBase : Singleton<GemStackBase>
 
 	private void CreateNewGem()
 	{
-		var go = ObjectPoolController.Instantiate(GemPrefab, GemSpawnStart.position, GemSpawnStart.rotation) as GameObject;
+		var go = ObjectPoolController.Instantiate(GemPrefab, GemSpawnStart.position, GemSpawnStart.rotation);
 		go.transform.parent = GemContainer;
 		go.name = "GemSlot " + (_gemsStacked + 1);
 		_currentGem = go.GetComponent<GemSlot>();
@@ -543,7 +543,7 @@ public class GemStackBase : Singleton<GemStackBase>
 
 	private void CreateOldGem(Vector3 position)
 	{
-		var go = ObjectPoolController.Instantiate(GemPrefab, position, GemSpawnStart.rotation) as GameObject;
+		var go = ObjectPoolController.Instantiate(GemPrefab, position, GemSpawnStart.rotation);
 		go.transform.parent = GemContainer;
 		go.name = "GemSlot " + (_gemsStacked - _screenGemsStacked);
 		GemSlot g = go.GetComponent<GemSlot>();
@@ -611,11 +611,11 @@ public class GemStackBase : Singleton<GemStackBase>
 			// the loop never ends.
 			while (_chosenGemSpriteIndex == previousChosenIndex)
 			{
-				_chosenGemSpriteIndex = (ObscuredInt)UnityEngine.Random.Range(0, GemSprites.Length);
+				_chosenGemSpriteIndex = UnityEngine.Random.Range(0, GemSprites.Length);
 			}
 
 
-			SimonSaySprite.SetSprite(GemSprites[(int)_chosenGemSpriteIndex] + "Large");
+			SimonSaySprite.SetSprite(GemSprites[_chosenGemSpriteIndex] + "Large");
 			SimonSaysPresentObject.Show(Gems, _chosenGemSpriteIndex);
 			// Re-entering ChangeState here also resets _progress and pause, so ShowSimon is never
 			// a resting state.
@@ -855,9 +855,9 @@ public class GemStackBase : Singleton<GemStackBase>
 			// A newly spawned gem must not start on the chosen colour, and every change must
 			// differ from the last one. Both rules need at least two sprites, or the loop spins
 			// forever.
-			while (_gemSpriteIndex == previousSpriteIndex || (isNewlySpawned && _gemSpriteIndex == (int)_chosenGemSpriteIndex))
+			while (_gemSpriteIndex == previousSpriteIndex || (isNewlySpawned && _gemSpriteIndex == _chosenGemSpriteIndex))
 			{
-				_gemSpriteIndex = (ObscuredInt)UnityEngine.Random.Range(0, GemSprites.Length);
+				_gemSpriteIndex = UnityEngine.Random.Range(0, GemSprites.Length);
 			}
 
 			if (_lastGemsStacked == _gemsStacked)

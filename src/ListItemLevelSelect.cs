@@ -51,10 +51,10 @@ public class ListItemLevelSelect : MonoBehaviour
 
 		// Both button states get the same background so pressing never shows the unlocked art on a
 		// locked level.
-		background = ButtonObject.upStateGO.GetComponent<tk2dSprite>() as tk2dSprite;
+		background = ButtonObject.upStateGO.GetComponent<tk2dSprite>();
 		background.SetSprite(unlocked ? BackgroundSpriteNormal: BackgroundSpriteLocked);
 
-		background = ButtonObject.downStateGO.GetComponent<tk2dSprite>() as tk2dSprite;
+		background = ButtonObject.downStateGO.GetComponent<tk2dSprite>();
 		background.SetSprite(unlocked? BackgroundSpriteNormal: BackgroundSpriteLocked);
 
 			LevelNumber.gameObject.SetActive(unlocked);

@@ -73,7 +73,7 @@ public class ScreenLevelEnd : ScreenBase
 		Singleton<LeaderboardManager>.Get.SubmitScoreToLeaderboard(score, leaderboardId);
 
 		// Log analytics
-		Singleton<GameManager>.Get.GameAnalyticsDesignEvent("Game:" + ScreenName + ":Score", (float)(int)score);
+		Singleton<GameManager>.Get.GameAnalyticsDesignEvent("Game:" + ScreenName + ":Score", score);
 
 		// Allow back
 		Singleton<ScreenManager>.Get.SetAllowHardwareBack(true);

@@ -625,18 +625,18 @@ public class GemStackBase : Singleton<GemStackBase>
 
 	private void UpdateScoreUI(bool force = false)
 	{
-		bool _showScore = (_score > 0);
+		bool showScore = (_score > 0);
         Singleton<UIManager>.Get.UIObj.TextScore.TextObj.text = _score.ToString();
-        Singleton<UIManager>.Get.UIObj.TextScore.ShowScore(_showScore, force);
-		Singleton<UIManager>.Get.UIObj.LabelScore.ShowScore(_showScore, force);
+        Singleton<UIManager>.Get.UIObj.TextScore.ShowScore(showScore, force);
+		Singleton<UIManager>.Get.UIObj.LabelScore.ShowScore(showScore, force);
 		Singleton<UIManager>.Get.UIObj.ScoreContainer.SetActive(true);
 
 		// Lives show once one has been lost or 3 gems are stacked. The display is lives + 1,
 		// because 0 lives means one last try.
-		bool _showLives = (_lives < _livesMax || GetHasStartedProperly()); 
+		bool showLives = (_lives < _livesMax || GetHasStartedProperly()); 
 		Singleton<UIManager>.Get.UIObj.TextLives.TextObj.text = (_lives + 1).ToString();
-        Singleton<UIManager>.Get.UIObj.TextLives.ShowScore(_showLives, force);
-		Singleton<UIManager>.Get.UIObj.LabelLives.ShowScore(_showLives, force);
+        Singleton<UIManager>.Get.UIObj.TextLives.ShowScore(showLives, force);
+		Singleton<UIManager>.Get.UIObj.LabelLives.ShowScore(showLives, force);
 		Singleton<UIManager>.Get.UIObj.LifeContainer.SetActive(true);
 
         Singleton<UIManager>.Get.UIObj.TextInstructions.gameObject.SetActive(_gemsStacked < 2 && GameLevel.CanGameStateUpdate);

@@ -54,10 +54,10 @@ public class PresentObject : MonoBehaviour
 	/// <summary>
 	/// gems must not be null; ChangeState(Present) iterates it when the grow tween ends.
 	/// </summary>
-	public void Show(List<GemSlot> gems, int chosenGemSpiteIndex)
+	public void Show(List<GemSlot> gems, int chosenGemSpriteIndex)
 	{
 		_gems = gems;
-		_chosenGemSpriteIndex = chosenGemSpiteIndex;
+		_chosenGemSpriteIndex = chosenGemSpriteIndex;
 
 		ObjectToPresent.SetActive(true);
 

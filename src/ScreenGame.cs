@@ -189,9 +189,9 @@ public class ScreenGame : ScreenLevelBase
 		PopupRespawn.ShowPopup();
 
 		// -1 reports the score as void when cheats were detected.
-		ObscuredInt wereCheats = -1;
+		ObscuredInt noScore = -1;
 
-		ObscuredInt score = Singleton<GameManager>.Get.GetWereCheatsDetected() ? wereCheats : Singleton<GameManager>.Get.ActiveLevel.LastScore;
+		ObscuredInt score = Singleton<GameManager>.Get.GetWereCheatsDetected() ? noScore : Singleton<GameManager>.Get.ActiveLevel.LastScore;
 		Singleton<GameManager>.Get.GameAnalyticsDesignEvent("Game:RespawnMenu:Score", score);
 	}
 
@@ -202,9 +202,9 @@ public class ScreenGame : ScreenLevelBase
 
 		Singleton<GameManager>.Get.PauseRecordingSession();
 
-		ObscuredInt wereCheats = -1;
+		ObscuredInt noScore = -1;
 		
-		ObscuredInt score = Singleton<GameManager>.Get.GetWereCheatsDetected() ? wereCheats : Singleton<GameManager>.Get.ActiveLevel.LastScore;
+		ObscuredInt score = Singleton<GameManager>.Get.GetWereCheatsDetected() ? noScore : Singleton<GameManager>.Get.ActiveLevel.LastScore;
 		// Positive means points still needed, e.g. best 1200 and last 1000 give 200; negative
 		// means the best was beaten.
 		ObscuredInt nearScoreDiff = (int)playerScore.Score - Singleton<GameManager>.Get.ActiveLevel.LastScore;

@@ -55,7 +55,7 @@ public class ScreenMainMenu : ScreenBase
 				GoKitLite.instance.localPositionTo(b.transform, t, new Vector3(b.localPosition.x, y, b.localPosition.z), d, GoKitLiteEasing.Cubic.EaseOut);
 			}
 
-			Action<Transform, float> updateHandletOnComplete =
+			Action<Transform, float> updateTitleAlpha =
 				(Transform trans, float dt) =>
 			    {
 					// Set title alpha
@@ -65,12 +65,12 @@ public class ScreenMainMenu : ScreenBase
 
 			// Title fade starts after the same delay as the buttons and lasts the same 1.75
 			// seconds.
-			GoKitLite.instance.customAction(GameTitle.transform, t, updateHandletOnComplete, _initialDelay, GoKitLiteEasing.Linear.EaseNone);
+			GoKitLite.instance.customAction(GameTitle.transform, t, updateTitleAlpha, _initialDelay, GoKitLiteEasing.Linear.EaseNone);
 
 			// Set background alpha
 			BackgroundSprite.color = new Color(BackgroundSprite.color.r, BackgroundSprite.color.g, BackgroundSprite.color.b, 0.0f);
 			Camera.main.backgroundColor = Color.black;
-			Action<Transform, float> updateBgOnComplete =
+			Action<Transform, float> updateBackgroundAlpha =
 				(Transform trans, float dt) =>
 				{
 					// Set background alpha
@@ -80,7 +80,7 @@ public class ScreenMainMenu : ScreenBase
 				};
 
 			// Background fades in over 1 second after 0.4 seconds, ahead of the buttons.
-			GoKitLite.instance.customAction(BackgroundSprite.transform, 1.0f, updateBgOnComplete, 0.4f, GoKitLiteEasing.Linear.EaseNone);
+			GoKitLite.instance.customAction(BackgroundSprite.transform, 1.0f, updateBackgroundAlpha, 0.4f, GoKitLiteEasing.Linear.EaseNone);
 
 		}
 		// Zeroing the delay after the first activation keeps a later first-run path from waiting.

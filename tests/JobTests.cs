@@ -1,4 +1,4 @@
-// One test a job of shared/JOBS.md, played through the example's scenes.
+// One test a job that the game offers, played through the example's scenes.
 using System.Linq;
 using CodeStage.AntiCheat.Detectors;
 using CodeStage.AntiCheat.ObscuredTypes;

@@ -258,7 +258,7 @@ public class RuleTests
 		float elapsed = 0;
 		for(int i = 0; i < at.Length; i++)
 		{
-			Host.Frames((int)Math.Round((at[i] - elapsed) * 60));
+			Host.Frames((int)Math.Round((at[i] - elapsed) / Host.Step));
 			elapsed = at[i];
 			Assert.Equal(expected[i], title.TitleObj.color.a, 1);
 		}
